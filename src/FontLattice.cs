@@ -837,9 +837,8 @@ namespace Lattice
 			}
 			StringBuilder Builder = new StringBuilder();
 			string rowString = null;
-            // The viewStr argument is not read; the strings always come from the settings.
             string stemp = m_Setting.BlankString;        
-            string N1_0 = m_Setting.ViewString;
+            string N1_0 = viewStr;
             string strResult = stemp;
 			switch(m_Setting.ScanMode)
 			{
@@ -853,7 +852,7 @@ namespace Lattice
 							// byte inversion in GetImageLattice.
 							if(m_Setting.IdentifyMode == LatticeDefine.IDENTIFY_MODE.BLANK_IDENTIFY)
 							{
-								stemp = m_Setting.ViewString;
+								stemp = viewStr;
                                 N1_0 = m_Setting.BlankString;
 							}
 							Color colorDot = image.GetPixel(x,y);		
@@ -869,23 +868,22 @@ namespace Lattice
 							switch(m_Setting.FillMode)
 							{
 								case LatticeDefine.FILL_MODE.FirstHighBit :
-									// FirstHighBit builds rows left to right. The last dot is
-									// added twice, once with a separator and once before the line
-									// break, so each row holds width+1 cells.
-									rowString = rowString + strResult + m_Setting.DivisionString;
+									// FirstHighBit builds rows left to right, one cell per dot,
+									// with a separator between cells and a line break after the
+									// last.
+									rowString = rowString + (x == 0 ? null : m_Setting.DivisionString) + strResult;
 									if (x == image.Width - 1)
 									{
-										rowString = rowString + strResult + "\r\n";
+										rowString = rowString + "\r\n";
 									}
 									break;
 								default :
 									// Other fill modes build each row in reverse, putting each new
 									// cell in front, so the preview mirrors the bit order used by
 									// GetImageLattice.
-									rowString = m_Setting.DivisionString + strResult + rowString;
+									rowString = strResult + (x == 0 ? null : m_Setting.DivisionString) + rowString;
 									if (x == image.Width - 1)
 									{
-										rowString = strResult + rowString;
 										rowString = rowString + "\r\n";
 									}
 									break;
@@ -903,7 +901,7 @@ namespace Lattice
 						{
 							if(m_Setting.IdentifyMode == LatticeDefine.IDENTIFY_MODE.BLANK_IDENTIFY)
 							{
-                                stemp = m_Setting.ViewString;
+                                stemp = viewStr;
                                 N1_0 = m_Setting.BlankString;                               
 							}
 							if (image.GetPixel(x,y).ToArgb() != 0)
@@ -917,17 +915,16 @@ namespace Lattice
 							switch(m_Setting.FillMode)
 							{
 								case LatticeDefine.FILL_MODE.FirstHighBit :
-									rowString = rowString + strResult + m_Setting.DivisionString;
+									rowString = rowString + (y == 0 ? null : m_Setting.DivisionString) + strResult;
 									if (y == image.Height - 1)
 									{
-										rowString = rowString + strResult + "\r\n";
+										rowString = rowString + "\r\n";
 									}
 									break;
 								default :
-									rowString = m_Setting.DivisionString + strResult + rowString;
+									rowString = strResult + (y == 0 ? null : m_Setting.DivisionString) + rowString;
 									if (y == image.Height - 1)
 									{
-										rowString = strResult + rowString;
 										rowString = rowString + "\r\n";
 									}
 									break;
@@ -1035,9 +1032,7 @@ namespace Lattice
 					int hunC = (int)(0.299 * r + 0.587 * g + 0.114 * b);
 					if(hunC > m_Setting.MinPhotoIdentifyColor)
 					{
-						// FromArgb's first argument is alpha, so this sets alpha=hunC, R=hunC,
-						// G=hunC, B=255. The result is never 0 when hunC > 0.
-						newColor = Color.FromArgb(hunC,hunC,hunC,255);
+						newColor = Color.FromArgb(255,hunC,hunC,hunC);
 					}
 					else
 					{

@@ -110,9 +110,40 @@ namespace Lattice.Tests
         public void BlankIdentifySwapsViewAndBlankStrings()
         {
             ILatticeView view = LEDFontLattice.CreateLatticeView();
-            Assert.StartsWith("*,_", view.GetImageLatticeView(Image("#.")));
+            Assert.Equal("*,_\r\n", view.GetImageLatticeView(Image("#.")));
             view.IdentifyMode = LatticeDefine.IDENTIFY_MODE.BLANK_IDENTIFY;
-            Assert.StartsWith("_,*", view.GetImageLatticeView(Image("#.")));
+            Assert.Equal("_,*\r\n", view.GetImageLatticeView(Image("#.")));
+            Assert.Equal("_,#\r\n", view.GetImageLatticeView(Image("#."), false, "#"));
+        }
+
+        [Fact]
+        public void CharViewShowsTheGivenViewString()
+        {
+            string preview = LEDFontLattice.CreateLatticeView().GetCharLatticeView('A', "#");
+            Assert.Contains("#", preview);
+            Assert.DoesNotContain("*", preview);
+        }
+
+        [Theory]
+        [InlineData(LatticeDefine.SCAN_MODE.Horizontal, LatticeDefine.FILL_MODE.FirstHighBit, "*,_,_\r\n*,*,_\r\n")]
+        [InlineData(LatticeDefine.SCAN_MODE.Horizontal, LatticeDefine.FILL_MODE.FirstLowBit, "_,_,*\r\n_,*,*\r\n")]
+        [InlineData(LatticeDefine.SCAN_MODE.Vertical, LatticeDefine.FILL_MODE.FirstHighBit, "*,*\r\n_,*\r\n_,_\r\n")]
+        [InlineData(LatticeDefine.SCAN_MODE.Vertical, LatticeDefine.FILL_MODE.FirstLowBit, "*,*\r\n*,_\r\n_,_\r\n")]
+        public void PreviewRowsHoldOneCellPerDot(LatticeDefine.SCAN_MODE scan, LatticeDefine.FILL_MODE fill, string expected)
+        {
+            ILatticeView view = LEDFontLattice.CreateLatticeView();
+            view.ScanMode = scan;
+            view.FillMode = fill;
+            Assert.Equal(expected, view.GetImageLatticeView(Image("#..", "##.")));
+        }
+
+        [Fact]
+        public void GrayConversionKeepsOpaqueGrey()
+        {
+            Bitmap image = new Bitmap(1, 1);
+            image.SetPixel(0, 0, Color.FromArgb(255, 200, 200, 200));
+            LEDFontLattice.CreateFontLattice().GetImageLattice(image, true);
+            Assert.Equal(Color.FromArgb(255, 200, 200, 200).ToArgb(), image.GetPixel(0, 0).ToArgb());
         }
     }
 }
