@@ -507,7 +507,9 @@ namespace Lattice
                 // instead move the square bitmap when it is drawn into the width x height result.
                 cWidth = ((fontSize > cSize.Width) ? 0 : (fontSize - cSize.Width) / 2) + (maxSize - fontSize) / 2;
                 cHeight = ((fontSize < cSize.Height) ? 0 : (fontSize - cSize.Height) / 2) + (maxSize - fontSize) / 2;
-                g.DrawString(cWord.ToString(), cFont, new SolidBrush(Color.Black), cWidth, cHeight);
+                g.DrawString(cWord.ToString(), cFont, Brushes.Black, cWidth, cHeight);
+                cFont.Dispose();
+                g.Dispose();
 
                 Bitmap smallMap = new Bitmap(width, height);
                 g = Graphics.FromImage(smallMap);
@@ -516,6 +518,7 @@ namespace Lattice
                 // edges.
                 g.DrawImage(bigMap, new Rectangle(new Point(m_Setting.HorizontalOffset, m_Setting.VerticalOffset), new Size(smallMap.Width, smallMap.Height)));
                 g.Dispose();
+                bigMap.Dispose();
                 g = null;
                 return smallMap;
             }
@@ -531,7 +534,8 @@ namespace Lattice
                     + ((fontSize < cSize.Height) ? 0 : (fontSize - cSize.Height) / 2)
                     + (maxSize - fontSize) / 2;
 
-                g.DrawString(cWord.ToString(), cFont, new SolidBrush(Color.Black), cWidth, cHeight);
+                g.DrawString(cWord.ToString(), cFont, Brushes.Black, cWidth, cHeight);
+                cFont.Dispose();
                 g.Dispose();
                 g = null;
                 return bigMap;
