@@ -505,7 +505,7 @@ namespace Lattice
             {
                 // In the non-square case the offsets are not added to the draw position; they
                 // instead move the square bitmap when it is drawn into the width x height result.
-                cWidth = ((fontSize > cSize.Width) ? 0 : (fontSize - cSize.Width) / 2) + (maxSize - fontSize) / 2;
+                cWidth = ((fontSize - cSize.Width) / 2) + (maxSize - fontSize) / 2;
                 cHeight = ((fontSize < cSize.Height) ? 0 : (fontSize - cSize.Height) / 2) + (maxSize - fontSize) / 2;
                 g.DrawString(cWord.ToString(), cFont, Brushes.Black, cWidth, cHeight);
                 cFont.Dispose();
@@ -527,7 +527,7 @@ namespace Lattice
                 // Square lattices apply the offsets directly to the text origin, with the glyph
                 // centred on the canvas by its measured size.
                 cWidth = m_Setting.HorizontalOffset
-                    + ((fontSize > cSize.Width) ? 0 : (fontSize - cSize.Width) / 2)
+                    + ((fontSize - cSize.Width) / 2)
                     + (maxSize - fontSize) / 2;
 
                 cHeight = m_Setting.VerticalOffset
