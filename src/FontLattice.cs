@@ -748,6 +748,10 @@ namespace Lattice
 					Lattice[i] = (byte)(Lattice[i] ^ 255);
 				}
 			}
+			if(m_Setting.PhotoZoomScale != 1)
+			{
+				image.Dispose();
+			}
 			return Lattice;
 			#endregion
 		}
@@ -937,6 +941,10 @@ namespace Lattice
                         Builder.Append(rowString);
 					}
 					break;
+			}
+			if(m_Setting.PhotoZoomScale != 1)
+			{
+				image.Dispose();
 			}
 			return Builder.ToString();
 		}
