@@ -29,14 +29,18 @@ namespace Lattice
 			List<byte> data = new List<byte>();
 			if (File.Exists(args[0]))
 			{
-				// The conversion changes the bitmap it is handed, so each call gets a fresh one.
-				using (Bitmap image = new Bitmap(args[0]))
+				// The conversion changes the bitmap it is handed and turns a dot off with alpha 0,
+				// so each call gets a fresh 32-bit ARGB copy of the file, whatever its format.
+				using (Bitmap file = new Bitmap(args[0]))
 				{
-					Console.WriteLine(view.GetImageLatticeView(image, true));
-				}
-				using (Bitmap image = new Bitmap(args[0]))
-				{
-					data.AddRange(lattice.GetImageLattice(image, true));
+					using (Bitmap image = new Bitmap(file))
+					{
+						Console.WriteLine(view.GetImageLatticeView(image, true));
+					}
+					using (Bitmap image = new Bitmap(file))
+					{
+						data.AddRange(lattice.GetImageLattice(image, true));
+					}
 				}
 			}
 			else

@@ -70,7 +70,8 @@ namespace Lattice.Tests
         public void MainTakesAnImageFileAndBinarisesIt()
         {
             string path = Path.Combine(Path.GetTempPath(), "lattice-test.png");
-            using (Bitmap image = new Bitmap(2, 1))
+            // A plain RGB file, as most pictures are: it has no alpha to hold an "off" dot.
+            using (Bitmap image = new Bitmap(2, 1, PixelFormat.Format24bppRgb))
             {
                 image.SetPixel(0, 0, Color.White);
                 image.SetPixel(1, 0, Color.Black);
