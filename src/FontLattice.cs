@@ -845,9 +845,9 @@ namespace Lattice
 			}
 			StringBuilder Builder = new StringBuilder();
 			string rowString = null;
-            string stemp = m_Setting.BlankString;        
-            string N1_0 = viewStr;
-            string strResult = stemp;
+            string offString = m_Setting.BlankString;        
+            string onString = viewStr;
+            string strResult = offString;
 			switch(m_Setting.ScanMode)
 			{
 				case LatticeDefine.SCAN_MODE.Horizontal :
@@ -860,17 +860,17 @@ namespace Lattice
 							// byte inversion in GetImageLattice.
 							if(m_Setting.IdentifyMode == LatticeDefine.IDENTIFY_MODE.BLANK_IDENTIFY)
 							{
-								stemp = viewStr;
-                                N1_0 = m_Setting.BlankString;
+								offString = viewStr;
+                                onString = m_Setting.BlankString;
 							}
 							Color colorDot = image.GetPixel(x,y);		
 							if (colorDot.ToArgb() != 0)
 							{
-								strResult = N1_0;
+								strResult = onString;
 							}
 							else
 							{	
-								strResult = stemp;
+								strResult = offString;
 							}
 							
 							switch(m_Setting.FillMode)
@@ -909,16 +909,16 @@ namespace Lattice
 						{
 							if(m_Setting.IdentifyMode == LatticeDefine.IDENTIFY_MODE.BLANK_IDENTIFY)
 							{
-                                stemp = viewStr;
-                                N1_0 = m_Setting.BlankString;                               
+                                offString = viewStr;
+                                onString = m_Setting.BlankString;                               
 							}
 							if (image.GetPixel(x,y).ToArgb() != 0)
 							{
-								strResult = N1_0;
+								strResult = onString;
 							}
 							else
 							{
-                                strResult = stemp;
+                                strResult = offString;
 							}
 							switch(m_Setting.FillMode)
 							{
