@@ -987,17 +987,15 @@ namespace Lattice
 			{
 				return null;
 			}
-			// Here y walks the width and x the height, so GetPixel(y,x) covers every pixel even
-			// though the names are swapped.
-			for(int y = 0;y < image.Width;y++)
+			for(int x = 0;x < image.Width;x++)
 			{
-				for(int x = 0;x < image.Height;x++)
+				for(int y = 0;y < image.Height;y++)
 				{
 					int r,g,b;			
 					Color newColor;
-					r = image.GetPixel(y,x).R ;				
-					g = image.GetPixel(y,x).G ;
-					b = image.GetPixel(y,x).B ;           
+					r = image.GetPixel(x,y).R ;				
+					g = image.GetPixel(x,y).G ;
+					b = image.GetPixel(x,y).B ;           
 					// Integer division happens before the conversion to double, so the mean is
 					// truncated. Example: (1+1+2)/3 = 1.
 					double hunC =(r+ g+ b) / 3;
@@ -1011,7 +1009,7 @@ namespace Lattice
 					{
 						newColor = Color.FromArgb(0,0,0,0);
 					}
-					image.SetPixel(y,x, newColor);
+					image.SetPixel(x,y, newColor);
 				}
 			}
 			return image; 
@@ -1028,16 +1026,16 @@ namespace Lattice
 			{
 				return null;
 			}
-			for(int y = 0;y < image.Width;y++)
+			for(int x = 0;x < image.Width;x++)
 			{
-				for(int x = 0;x < image.Height;x++)
+				for(int y = 0;y < image.Height;y++)
 				{
 
 					int r,g,b;			
 					Color newColor;
-					r = image.GetPixel(y,x).R ;				
-					g = image.GetPixel(y,x).G ;
-					b = image.GetPixel(y,x).B ;           
+					r = image.GetPixel(x,y).R ;				
+					g = image.GetPixel(x,y).G ;
+					b = image.GetPixel(x,y).B ;           
 					// Luma weights 0.299/0.587/0.114 give a value from 0 to 255. Dots above the
 					// threshold keep their grey level with alpha 255, so any grey above the
 					// threshold still counts as on.
@@ -1050,7 +1048,7 @@ namespace Lattice
 					{
 						newColor = Color.FromArgb(0,0,0,0);
 					}
-					image.SetPixel(y,x, newColor);
+					image.SetPixel(x,y, newColor);
 				}
 			}
 			return image;
