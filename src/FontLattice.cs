@@ -479,7 +479,7 @@ namespace Lattice
             // The font size comes from the larger side times the zoom. Example: 8x16 with zoom 1
             // gives a 16 px font in a 16x16 canvas.
             int maxSize = Math.Max(width, height);
-            float fontSize = (float)(maxSize * m_Setting.CharZoomScale);
+            float fontSize = maxSize * m_Setting.CharZoomScale;
 
             Bitmap bigMap = new Bitmap(maxSize, maxSize);
             Graphics g = Graphics.FromImage(bigMap);
@@ -656,10 +656,9 @@ namespace Lattice
 				// it; without zoom that is the caller's own bitmap.
 				image = ImageConvertMethod(image);	
 			}
-			// Byte count for one bit per pixel: the integer division truncates before Math.Round,
-			// so this is floor((w*h-1)/8)+1. Example: 8x16 gives (128-1)/8 = 15, plus 1 = 16
-			// bytes; 5x5 gives (25-1)/8 = 3, plus 1 = 4 bytes.
-			int count = (int)Math.Round((double)((image.Width * image.Height - 1)/8), 0) + 1;
+			// Byte count for one bit per pixel, rounded up. Example: 8x16 gives (128-1)/8 = 15,
+			// plus 1 = 16 bytes; 5x5 gives (25-1)/8 = 3, plus 1 = 4 bytes.
+			int count = (image.Width * image.Height - 1) / 8 + 1;
 			byte[] Lattice = new byte[count];
 			ArrayList DianArray = new ArrayList();
 			switch(m_Setting.ScanMode)
@@ -669,11 +668,10 @@ namespace Lattice
 					{
 						for(int x =0;x < image.Width ;x++)
 						{
-							Color colorDot = image.GetPixel(x,y);		
 							// A dot counts as set whenever its ARGB value is non-zero, so any
 							// colour, even fully transparent non-black, is "on"; only
 							// Color.FromArgb(0,0,0,0) is off.
-							if (colorDot.ToArgb() != 0)
+							if (image.GetPixel(x,y).ToArgb() != 0)
 							{
 								DianArray.Add(true);
 							}
@@ -863,8 +861,7 @@ namespace Lattice
 								offString = viewStr;
                                 onString = m_Setting.BlankString;
 							}
-							Color colorDot = image.GetPixel(x,y);		
-							if (colorDot.ToArgb() != 0)
+							if (image.GetPixel(x,y).ToArgb() != 0)
 							{
 								strResult = onString;
 							}
