@@ -995,10 +995,10 @@ namespace Lattice
 					b = image.GetPixel(x,y).B ;           
 					// Integer division happens before the conversion to double, so the mean is
 					// truncated. Example: (1+1+2)/3 = 1.
-					double hunC =(r+ g+ b) / 3;
+					double gray =(r+ g+ b) / 3;
 					// Brighter than the threshold becomes opaque white, which is "on"; everything
 					// else becomes all-zero, the only "off" value.
-					if(hunC > m_Setting.MinPhotoIdentifyColor)
+					if(gray > m_Setting.MinPhotoIdentifyColor)
 					{
 						newColor = Color.FromArgb(255,255,255,255);
 					}
@@ -1036,10 +1036,10 @@ namespace Lattice
 					// Luma weights 0.299/0.587/0.114 give a value from 0 to 255. Dots above the
 					// threshold keep their grey level with alpha 255, so any grey above the
 					// threshold still counts as on.
-					int hunC = (int)(0.299 * r + 0.587 * g + 0.114 * b);
-					if(hunC > m_Setting.MinPhotoIdentifyColor)
+					int gray = (int)(0.299 * r + 0.587 * g + 0.114 * b);
+					if(gray > m_Setting.MinPhotoIdentifyColor)
 					{
-						newColor = Color.FromArgb(255,hunC,hunC,hunC);
+						newColor = Color.FromArgb(255,gray,gray,gray);
 					}
 					else
 					{
